@@ -95,6 +95,25 @@ namespace WebConfigSwitcher.Tests
             Assert.Equal(0, Run("configure", "asp.net mvc", Version));
 
             Assert.Equal("<configuration>mvc5</configuration>", Read("samples\\web\\Web.config"));
+            Assert.Equal("<configuration>views</configuration>", Read("samples\\web\\Views\\Web.config"));
+        }
+
+        [Fact]
+        public void ConfigureAspNetTakesVisualStudio2015Files()
+        {
+            variables["IsVS2015Installed"] = "true";
+            Directory.CreateDirectory(samples + "samples\\Web");
+            Directory.CreateDirectory(samples + "samples\\Web\\bin_2015");
+            Directory.CreateDirectory(samples + "samples\\Web\\bin_2010");
+            Lay("samples\\Web\\Web_2015.config", "<configuration>2015</configuration>");
+            Lay("samples\\Web\\Web_2010.config", "<configuration>2010</configuration>");
+            Lay("samples\\Web\\bin_2015/Syncfusion.EJ.dll", "2015");
+            Lay("samples\\Web\\bin_2010/Syncfusion.EJ.dll", "2010");
+
+            Assert.Equal(0, Run("configure", "asp.net", Version));
+
+            Assert.Equal("<configuration>2015</configuration>", Read("samples\\Web\\Web.config"));
+            Assert.Equal("2015", Read("samples\\Web\\bin/Syncfusion.EJ.dll"));
         }
 
         [Fact]

@@ -72,7 +72,7 @@ namespace WebConfigSwitcher
                                                                 DirectoryInfo ViewDir = new DirectoryInfo(dir + "\\Views\\");
                                                                 if (File.Exists(ViewDir + "Web_mvc5.config"))
                                                                 {
-                                                                    File.Copy(ViewDir + "Web_mvc5.config", ViewDir + "\\Web.config", true);
+                                                                    File.Copy(ViewDir + "Web_mvc5.config", ViewDir + "Web.config", true);
                                                                 }
                                                             }
                                                         }
@@ -146,13 +146,13 @@ namespace WebConfigSwitcher
                                                             }
                                                             if (dir.Exists)
                                                             {
-                                                                if ((IDE.IsVS2015Installed || IDE.IsVS2017Installed || IDE.IsVS2019Installed) && File.Exists(dir + "\\web_2015.config"))
+                                                                if ((IDE.IsVS2015Installed || IDE.IsVS2017Installed || IDE.IsVS2019Installed) && File.Exists(dir + "\\Web_2015.config"))
                                                                 {
                                                                     File.Copy(dir + "\\Web_2015.config", dir + "\\Web.config", true);
                                                                     if (Directory.Exists(dir + "\\bin_2015"))
                                                                         CopyBinFolder(dir + "\\bin_2015", dir + "\\bin", true);
                                                                 }
-                                                                else if (IDE.IsVS2013Installed && File.Exists(dir + "\\web_2013.config"))
+                                                                else if (IDE.IsVS2013Installed && File.Exists(dir + "\\Web_2013.config"))
                                                                 {
                                                                     File.Copy(dir + "\\Web_2013.config", dir + "\\Web.config", true);
                                                                     if (Directory.Exists(dir + "\\bin_2013"))
@@ -199,7 +199,7 @@ namespace WebConfigSwitcher
                                                         }
                                                         if (dir.Exists)
                                                         {
-                                                            if ((IDE.IsVS2015Installed || IDE.IsVS2017Installed || IDE.IsVS2019Installed) && File.Exists(dir + "\\web_2015.config"))
+                                                            if ((IDE.IsVS2015Installed || IDE.IsVS2017Installed || IDE.IsVS2019Installed) && File.Exists(dir + "\\Web_2015.config"))
                                                             {
                                                                 File.Copy(dir + "\\Web_2015.config", dir + "\\Web.config", true);
                                                                 if (Directory.Exists(dir + "\\bin_2015"))

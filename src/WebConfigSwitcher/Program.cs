@@ -230,8 +230,8 @@ namespace WebConfigSwitcher
                             }
                         }
                     }
-                    IISConfig obj_IISConfigobj_IISConfig = new IISConfig();
-                    obj_IISConfigobj_IISConfig.ASPIIS();
+                    IISConfig obj_IISConfig = new IISConfig();
+                    obj_IISConfig.ASPIIS();
                     string p = Directory.GetCurrentDirectory();
                     if (IIS.IsIIS75Installed || IIS.IsIIS70Installed)
                     {
@@ -242,20 +242,20 @@ namespace WebConfigSwitcher
                             {
                                 port = IIS.IISPortNo.ToString();
                                 string appName = "";
-                                obj_IISConfigobj_IISConfig.RemoveSubApplication(args[1], "SyncfusionSamples_" + args[2]);
-                                obj_IISConfigobj_IISConfig.CreateApplicationPoolInIIS("SyncfusionSamples_" + args[2]);
-                                obj_IISConfigobj_IISConfig.CreateWebsiteInIIS(port, appName, args[2]);
+                                obj_IISConfig.RemoveSubApplication(args[1], "SyncfusionSamples_" + args[2]);
+                                obj_IISConfig.CreateApplicationPoolInIIS("SyncfusionSamples_" + args[2]);
+                                obj_IISConfig.CreateWebsiteInIIS(port, appName, args[2]);
                                 Directory.SetCurrentDirectory(p);
-                                obj_IISConfigobj_IISConfig.ConfigIIS(args[1], "SyncfusionSamples_" + args[2], "SyncfusionSamples_" + args[2]);
+                                obj_IISConfig.ConfigIIS(args[1], "SyncfusionSamples_" + args[2], "SyncfusionSamples_" + args[2]);
                             }
                         }
                         else if (args[0].ToLower().Equals("remove"))
                         {
-                            obj_IISConfigobj_IISConfig.RemoveSubApplication(args[1], "SyncfusionSamples_" + args[2]);
-                            obj_IISConfigobj_IISConfig.RemoveApplicationPoolAndSite(args[1], "SyncfusionSamples_" + args[2], "SyncfusionSamples_" + args[2]);
+                            obj_IISConfig.RemoveSubApplication(args[1], "SyncfusionSamples_" + args[2]);
+                            obj_IISConfig.RemoveApplicationPoolAndSite(args[1], "SyncfusionSamples_" + args[2], "SyncfusionSamples_" + args[2]);
                         }
                     }
-                    obj_IISConfigobj_IISConfig.ReRegisterASPVersion();
+                    obj_IISConfig.ReRegisterASPVersion();
                 }
                 else
                 {

@@ -61,10 +61,7 @@ namespace WebConfigSwitcher
                                                             {
                                                                 if (File.Exists(dir + "\\Web_mvc5.config"))
                                                                 {
-                                                                    if (File.Exists(dir + "\\Web_mvc5.config"))
-                                                                    {
-                                                                        File.Copy(dir + "\\Web_mvc5.config", dir + "\\Web.config", true);
-                                                                    }
+                                                                    File.Copy(dir + "\\Web_mvc5.config", dir + "\\Web.config", true);
                                                                 }
                                                             }
                                                             if (IDE.IsVS2013Installed || IDE.IsVS2015Installed || IDE.IsVS2017Installed || IDE.IsVS2019Installed)
@@ -241,10 +238,9 @@ namespace WebConfigSwitcher
                             if (IDE.IsVS2010Installed || IDE.IsVS2012Installed || IDE.IsVS2013Installed || IDE.IsVS2015Installed || IDE.IsVS2017Installed || IDE.IsVS2019Installed)
                             {
                                 port = IIS.IISPortNo.ToString();
-                                string appName = "";
                                 obj_IISConfig.RemoveSubApplication(args[1], "SyncfusionSamples_" + args[2]);
                                 obj_IISConfig.CreateApplicationPoolInIIS("SyncfusionSamples_" + args[2]);
-                                obj_IISConfig.CreateWebsiteInIIS(port, appName, args[2]);
+                                obj_IISConfig.CreateWebsiteInIIS(port, string.Empty, args[2]);
                                 Directory.SetCurrentDirectory(p);
                                 obj_IISConfig.ConfigIIS(args[1], "SyncfusionSamples_" + args[2], "SyncfusionSamples_" + args[2]);
                             }

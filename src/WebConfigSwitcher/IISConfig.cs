@@ -3,7 +3,6 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using ComLib = Syncfusion.Install.Utils;
 namespace WebConfigSwitcher
 {
     class IISConfig
@@ -265,7 +264,7 @@ namespace WebConfigSwitcher
             {
                 p = new Process();
                 p.StartInfo.FileName = iisLocation;
-                p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sfjavascriptsamplebrowser /physicalPath:\"" + javascriptsamplespath + "samples\\web\" /applicationPool:" + applicationPoolName + "";
+                p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sfjavascriptsamplebrowser /physicalPath:\"" + javascriptsamplespath + "samples\\web\" /applicationPool:" + applicationPoolName;
                 p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                 p.StartInfo.UseShellExecute = false;
                 p.StartInfo.CreateNoWindow = true;
@@ -276,7 +275,7 @@ namespace WebConfigSwitcher
                 {
                     p = new Process();
                     p.StartInfo.FileName = iisLocation;
-                    p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sfangularjssamplebrowser /physicalPath:\"" + javascriptsamplespath + "angularjs app\" /applicationPool:" + applicationPoolName + "";
+                    p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sfangularjssamplebrowser /physicalPath:\"" + javascriptsamplespath + "angularjs app\" /applicationPool:" + applicationPoolName;
                     p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                     p.StartInfo.UseShellExecute = false;
                     p.StartInfo.CreateNoWindow = true;
@@ -289,7 +288,7 @@ namespace WebConfigSwitcher
                 {
                     p = new Process();
                     p.StartInfo.FileName = iisLocation;
-                    p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sfemberjssamplebrowser /physicalPath:\"" + javascriptsamplespath + "ember app\\dist\" /applicationPool:" + applicationPoolName + "";
+                    p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sfemberjssamplebrowser /physicalPath:\"" + javascriptsamplespath + "ember app\\dist\" /applicationPool:" + applicationPoolName;
                     p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                     p.StartInfo.UseShellExecute = false;
                     p.StartInfo.CreateNoWindow = true;
@@ -301,7 +300,7 @@ namespace WebConfigSwitcher
                 {
                     p = new Process();
                     p.StartInfo.FileName = iisLocation;
-                    p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sfaureliajssamplebrowser /physicalPath:\"" + javascriptsamplespath + "aurelia app\" /applicationPool:" + applicationPoolName + "";
+                    p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sfaureliajssamplebrowser /physicalPath:\"" + javascriptsamplespath + "aurelia app\" /applicationPool:" + applicationPoolName;
                     p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                     p.StartInfo.UseShellExecute = false;
                     p.StartInfo.CreateNoWindow = true;
@@ -313,7 +312,7 @@ namespace WebConfigSwitcher
                 {
                     p = new Process();
                     p.StartInfo.FileName = iisLocation;
-                    p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sfangularjs2samplebrowser /physicalPath:\"" + javascriptsamplespath + "angular app\" /applicationPool:" + applicationPoolName + "";
+                    p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sfangularjs2samplebrowser /physicalPath:\"" + javascriptsamplespath + "angular app\" /applicationPool:" + applicationPoolName;
                     p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                     p.StartInfo.UseShellExecute = false;
                     p.StartInfo.CreateNoWindow = true;
@@ -325,7 +324,7 @@ namespace WebConfigSwitcher
                 {
                     p = new Process();
                     p.StartInfo.FileName = iisLocation;
-                    p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sfreactjssamplebrowser /physicalPath:\"" + javascriptsamplespath + "reactjs app\" /applicationPool:" + applicationPoolName + "";
+                    p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sfreactjssamplebrowser /physicalPath:\"" + javascriptsamplespath + "reactjs app\" /applicationPool:" + applicationPoolName;
                     p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                     p.StartInfo.UseShellExecute = false;
                     p.StartInfo.CreateNoWindow = true;
@@ -337,7 +336,7 @@ namespace WebConfigSwitcher
                 {
                     p = new Process();
                     p.StartInfo.FileName = iisLocation;
-                    p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sfjsthemestudio /physicalPath:\"" + installpath + "Utilities\\Theme Studio\" /applicationPool:" + applicationPoolName + "";
+                    p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sfjsthemestudio /physicalPath:\"" + installpath + "Utilities\\Theme Studio\" /applicationPool:" + applicationPoolName;
                     p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                     p.StartInfo.UseShellExecute = false;
                     p.StartInfo.CreateNoWindow = true;
@@ -349,7 +348,7 @@ namespace WebConfigSwitcher
                 {
                     p = new Process();
                     p.StartInfo.FileName = iisLocation;
-                    p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sftypescriptsamplebrowser /physicalPath:\"" + javascriptsamplespath + "typescript app\" /applicationPool:" + applicationPoolName + "";
+                    p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sftypescriptsamplebrowser /physicalPath:\"" + javascriptsamplespath + "typescript app\" /applicationPool:" + applicationPoolName;
                     p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                     p.StartInfo.UseShellExecute = false;
                     p.StartInfo.CreateNoWindow = true;
@@ -360,7 +359,7 @@ namespace WebConfigSwitcher
                 {
                     p = new Process();
                     p.StartInfo.FileName = iisLocation;
-                    p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sfionicjssamplebrowser /physicalPath:\"" + javascriptsamplespath + "ionic app\" /applicationPool:" + applicationPoolName + "";
+                    p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sfionicjssamplebrowser /physicalPath:\"" + javascriptsamplespath + "ionic app\" /applicationPool:" + applicationPoolName;
                     p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                     p.StartInfo.UseShellExecute = false;
                     p.StartInfo.CreateNoWindow = true;
@@ -371,7 +370,7 @@ namespace WebConfigSwitcher
                 {
                     p = new Process();
                     p.StartInfo.FileName = iisLocation;
-                    p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sfejservicesjssamplebrowser /physicalPath:\"" + javascriptsamplespath + "ejservices\" /applicationPool:" + applicationPoolName + "";
+                    p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sfejservicesjssamplebrowser /physicalPath:\"" + javascriptsamplespath + "ejservices\" /applicationPool:" + applicationPoolName;
                     p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                     p.StartInfo.UseShellExecute = false;
                     p.StartInfo.CreateNoWindow = true;
@@ -382,7 +381,7 @@ namespace WebConfigSwitcher
                 {
                     p = new Process();
                     p.StartInfo.FileName = iisLocation;
-                    p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sfjavascriptsamplebrowser/sfolapclientjssamplebrowser /physicalPath:\"" + javascriptsamplespath + "samples\\web\\olapclient\" /applicationPool:" + applicationPoolName + "";
+                    p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sfjavascriptsamplebrowser/sfolapclientjssamplebrowser /physicalPath:\"" + javascriptsamplespath + "samples\\web\\olapclient\" /applicationPool:" + applicationPoolName;
                     p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                     p.StartInfo.UseShellExecute = false;
                     p.StartInfo.CreateNoWindow = true;
@@ -394,7 +393,7 @@ namespace WebConfigSwitcher
             {
                 p = new Process();
                 p.StartInfo.FileName = iisLocation;
-                p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sfej2samplebrowser /physicalPath:\"" + sample_JS2_Path.TrimEnd('\\') + "\" /applicationPool:" + applicationPoolName + "";
+                p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sfej2samplebrowser /physicalPath:\"" + sample_JS2_Path.TrimEnd('\\') + "\" /applicationPool:" + applicationPoolName;
                 p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                 p.StartInfo.UseShellExecute = false;
                 p.StartInfo.CreateNoWindow = true;
@@ -409,11 +408,11 @@ namespace WebConfigSwitcher
                     p.StartInfo.FileName = iisLocation;
                     if (sample_ejmvc_exists == true)
                     {
-                        p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sfejmvcsamplebrowser /physicalPath:\"" + javascriptsamplespath + "samples\\web\" /applicationPool:" + applicationPoolName + "";
+                        p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sfejmvcsamplebrowser /physicalPath:\"" + javascriptsamplespath + "samples\\web\" /applicationPool:" + applicationPoolName;
                     }
                     else if (sample_ejmvc_io_exists == true)
                     {
-                        p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sfejmvcsamplebrowser /physicalPath:\"" + javascriptsamplespath + "samples\\IO\" /applicationPool:" + applicationPoolName + "";
+                        p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sfejmvcsamplebrowser /physicalPath:\"" + javascriptsamplespath + "samples\\IO\" /applicationPool:" + applicationPoolName;
                     }
                     p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                     p.StartInfo.UseShellExecute = false;
@@ -430,11 +429,11 @@ namespace WebConfigSwitcher
                     p.StartInfo.FileName = iisLocation;
                     if (sample_ejweb_exists == true)
                     {
-                        p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sfejwebsamplebrowser /physicalPath:\"" + javascriptsamplespath + "samples\\Web\" /applicationPool:" + applicationPoolName + "";
+                        p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sfejwebsamplebrowser /physicalPath:\"" + javascriptsamplespath + "samples\\Web\" /applicationPool:" + applicationPoolName;
                     }
                     else if (sample_ejweb_io_exists == true)
                     {
-                        p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sfejwebsamplebrowser /physicalPath:\"" + javascriptsamplespath + "samples\\IO\" /applicationPool:" + applicationPoolName + "";
+                        p.StartInfo.Arguments = "add app /site.name:\"" + siteName + "\" /path:/sfejwebsamplebrowser /physicalPath:\"" + javascriptsamplespath + "samples\\IO\" /applicationPool:" + applicationPoolName;
                     }
                     p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                     p.StartInfo.UseShellExecute = false;
@@ -534,7 +533,6 @@ namespace WebConfigSwitcher
                 if (!System.IO.File.Exists(iisLocation))
                 { iisLocation = windowsSystemPath + "\\system32\\inetsrv\\appcmd.exe";if (!System.IO.File.Exists(iisLocation)) { return; } }
                 Process p = new Process();
-                p = new Process();
                 p.StartInfo.FileName = iisLocation;
                 p.StartInfo.Arguments = "add apppool /name:" + applicationPoolName + " /managedPipelineMode:Integrated /processModel.identityType:LocalSystem /managedRunTimeVersion:v4.0 /enable32BitAppOnWin64:true";
                 p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
@@ -598,7 +596,7 @@ namespace WebConfigSwitcher
             try
             {
                 string apppath = File.ReadAllText(samplePath);
-                string apiURLKeyword = "href=\"" + iisApplicationName + "" + "/" + "\"";
+                string apiURLKeyword = "href=\"" + iisApplicationName + "/\"";
                 string apiURLValue = apppath.Replace("href=\"/\"", apiURLKeyword);
                 File.WriteAllText(samplePath, apiURLValue);
             }

@@ -119,10 +119,10 @@ namespace WebConfigSwitcher
                                                                 }
                                                                 if (dir.Exists)
                                                                 {
-                                                                    var databoundFile = Path.Combine(studioPath, "Utilities\\Theme Studio\\scripts\\jsondata.js");
-                                                                    if (File.Exists(databoundFile))
+                                                                    var jsonDataFile = Path.Combine(studioPath, "Utilities\\Theme Studio\\scripts\\jsondata.js");
+                                                                    if (File.Exists(jsonDataFile))
                                                                     {
-                                                                        var fileContents = File.ReadAllText(databoundFile);
+                                                                        var fileContents = File.ReadAllText(jsonDataFile);
                                                                         if (IIS.IsIIS75Installed || IIS.IsIIS70Installed)
                                                                         {
                                                                             fileContents = Regex.Replace(fileContents, "\\s*window.baseurl\\s*=\\s*\".*?\";",
@@ -133,7 +133,7 @@ namespace WebConfigSwitcher
                                                                             var filepath = studioPath.Replace(@"\", "/");
                                                                             fileContents = Regex.Replace(fileContents, "\\s*window.baseurl\\s*=\\s*\".*?\";", "\nwindow.baseurl = \"file:///" + filepath + "Utilities/Theme Studio/index.html\";", RegexOptions.Singleline);
                                                                         }
-                                                                        File.WriteAllText(databoundFile, fileContents);
+                                                                        File.WriteAllText(jsonDataFile, fileContents);
                                                                     }
                                                                 }
                                                             }
@@ -282,11 +282,11 @@ namespace WebConfigSwitcher
 
         public static void AppsFramework(string configFilePath)
         {
-            XmlDocument globalizationDocument = new XmlDocument();
-            globalizationDocument.Load(configFilePath);
+            XmlDocument webConfigDocument = new XmlDocument();
+            webConfigDocument.Load(configFilePath);
             bool IsFrameworkUpdated = false;
 
-            foreach (XmlElement element in globalizationDocument.DocumentElement)
+            foreach (XmlElement element in webConfigDocument.DocumentElement)
             {
                 if (element.Name.Equals("appSettings"))
                 {
@@ -302,7 +302,7 @@ namespace WebConfigSwitcher
                 if (IsFrameworkUpdated)
                     break;
             }
-            globalizationDocument.Save(configFilePath);
+            webConfigDocument.Save(configFilePath);
         }
 
         public static void CopyBinFolder(string sourceDirName, string destDirName, bool copySubDirs)
